@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace Moadian_Win
+{
+    public partial class SettingFrm : Form
+    {
+    }
+}

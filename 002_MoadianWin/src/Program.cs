@@ -1,0 +1,20 @@
+using Microsoft.VisualBasic.Logging;
+using System.Diagnostics;
+
+namespace Moadian_Win
+{
+    internal static class Program
+    {
+        [STAThread]
+        static void Main()
+        {
+            var path = Process.GetCurrentProcess().MainModule.FileName;
+            var dirPath = Path.GetDirectoryName(path);
+            Directory.SetCurrentDirectory(dirPath);
+            // To customize application configuration such as set high DPI settings or default font,
+            // see https://aka.ms/applicationconfiguration.
+            ApplicationConfiguration.Initialize();
+            Application.Run(new Login());
+        }
+    }
+}
