@@ -8,7 +8,7 @@ namespace Moadian_Win
         [STAThread]
         static void Main()
         {
-            var path = Process.GetCurrentProcess().MainModule.FileName;
+            var path = Application.ExecutablePath;
             var dirPath = Path.GetDirectoryName(path);
             Directory.SetCurrentDirectory(dirPath);
             // To customize application configuration such as set high DPI settings or default font,

@@ -1,0 +1,108 @@
+using System.Data;
+using System.Diagnostics;
+using Convertor;
+using Moadian_Win;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace MoadianWin.Tests
+{
+    /// <summary>
+    /// Each test runs in a new program folder: sales.ini beside it and a sales database made from
+    /// stubs/sales.sql and moadian.sql.
+    /// </summary>
+    public class JobTests
+    {
+        static readonly string Repo = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
+
+        public JobTests()
+        {
+            string root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            File.WriteAllText(Path.Combine(root, "sales.ini"), "localhost\nsales\n");
+            Directory.SetCurrentDirectory(Directory.CreateDirectory(Path.Combine(root, "prog")).FullName);
+            Run("sqlite3", $"sales.db \".read {Repo}/stubs/sales.sql\" \".read {Repo}/002_MoadianWin/moadian.sql\"");
+        }
+
+        static string Run(string file, string arguments)
+        {
+            var process = Process.Start(new ProcessStartInfo(file, arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+            string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
+            process.WaitForExit();
+            return output;
+        }
+
+        static MainFrm LoadedMainFrm()
+        {
+            var main = new MainFrm();
+            main.LoadFactors();
+            return main;
+        }
+
+        [Fact]
+        public void Start_OpensLoginAndKeepsRunning()
+        {
+            var program = Process.Start(new ProcessStartInfo("mono", typeof(Login).Assembly.Location) { UseShellExecute = false });
+            bool ended = program.WaitForExit(5000);
+            if (!ended) program.Kill();
+            Assert.False(ended);
+        }
+
+        [Fact]
+        public void Login_AcceptsRightPasswordOnly()
+        {
+            var login = new Login();
+            login.txtUser.Text = "admin";
+            login.txtPass.Text = "1234";
+            Assert.True(login.CheckUser());
+            login.txtPass.Text = "4321";
+            Assert.False(login.CheckUser());
+        }
+
+        [Fact]
+        public void MainFrm_ShowsCompanyAndInvoices()
+        {
+            var main = LoadedMainFrm();
+            Assert.Equal(("شرکت نمونه", "A1B2C3", "10101234567"), (main.Text, MainFrm.cliectID, MainFrm.CompanyCode));
+            Assert.Equal("http://localhost:8090", MainFrm.API);
+            var invoices = ((DataTable)main.grid.DataSource).Rows;
+            Assert.Equal(3, invoices.Count);
+            Assert.Equal(new object[] { "1402/03/15", "101" }, new[] { invoices[2]["fdate"], invoices[2][1].ToString() });
+        }
+
+        [Fact]
+        public void Settings_SaveStoresAndMainFrmFollows()
+        {
+            LoadedMainFrm();
+            var settings = new SettingFrm();
+            settings.txtApi.Text = "http://localhost:8091";
+            settings.txtClientId.Text = "NEWID1";
+            Assert.True(settings.SaveSetting());
+            Assert.Equal(("http://localhost:8091", "NEWID1"), (MainFrm.API, MainFrm.cliectID));
+            Assert.Equal("NEWID1", Model.GetHead().Rows[0]["clientid"]);
+            Assert.Equal("NEWID1", new SettingFrm().txtClientId.Text);
+        }
+
+        [Fact]
+        public void Convertor_ComputesAmountsAndIndatim()
+        {
+            LoadedMainFrm();
+            var invoice = JObject.Parse(Invoice.FromRows(Model.Getbody("1")));
+            var line = invoice["body"][0];
+            Assert.Equal(new[] { 1000000m, 900000m, 81000m, 981000m }, new[] { "prdis", "adis", "vam", "tsstam" }.Select(k => (decimal)line[k]));
+            var header = invoice["header"];
+            Assert.Equal(new[] { 2200000m, 2100000m, 81000m, 2181000m }, new[] { "tprdis", "tadis", "tvam", "tbill" }.Select(k => (decimal)header[k]));
+            Assert.Equal(("101", "10101234567", 1), ((string)header["inno"], (string)header["tins"], (int)header["ins"]));
+            Assert.Equal(new DateTimeOffset(new DateTime(2023, 6, 5, 10, 30, 0)).ToUnixTimeMilliseconds(), (long)header["indatim"]);
+            Assert.Equal(4, (int)JObject.Parse(Invoice.FromRows(Model.Getbody("3")))["header"]["ins"]);
+        }
+
+        [Fact]
+        public void Tools_TurnsPersianDatesGregorian()
+        {
+            Assert.Equal("2023-06-05", new Tools().PersianToDate("14020315"));
+            Assert.Equal(new DateTime(2024, 3, 19, 23, 59, 58), new Tools().JoinDateTime("14021229", "1402/12/29 23:59:58"));
+        }
+    }
+}
