@@ -33,6 +33,8 @@ namespace MoadianWin.Tests
             return output;
         }
 
+        static object PrivateKey => Model.GetHead().Rows[0]["privatekey"];
+
         static MainFrm LoadedMainFrm()
         {
             var main = new MainFrm();
@@ -103,6 +105,30 @@ namespace MoadianWin.Tests
         {
             Assert.Equal("2023-06-05", new Tools().PersianToDate("14020315"));
             Assert.Equal(new DateTime(2024, 3, 19, 23, 59, 58), new Tools().JoinDateTime("14021229", "1402/12/29 23:59:58"));
+        }
+
+        [Fact]
+        public void GenPublicKey_WritesPairAndStoresPrivateKey()
+        {
+            Assert.True(new GenPublicKey().Generate());
+            Assert.Equal(File.ReadAllText("ssl/private.txt"), PrivateKey);
+            Assert.StartsWith(File.ReadAllText("ssl/public.txt"), Run("openssl", "rsa -in ssl/private.txt -pubout"));
+        }
+
+        [Fact]
+        public void GenOpensslFrm_WritesVerifiedRequest_OrShowsOpensslError()
+        {
+            LoadedMainFrm();
+            var form = new GenOpensslFrm();
+            form.txtNameEn.Text = "Sample/Co";
+            Assert.Contains("Missing '='", form.Generate());
+            Assert.Equal("", PrivateKey);
+            form.txtNameEn.Text = "Sample Co";
+            Assert.Null(form.Generate());
+            Assert.Equal(File.ReadAllText("ssl/private.txt"), PrivateKey);
+            string request = Run("openssl", "req -in ssl/request.csr -verify -noout -subject -nameopt utf8");
+            Assert.Contains("verify OK", request);
+            Assert.Contains("C=IR, serialNumber=10101234567, O=شرکت نمونه, CN=Sample Co", request);
         }
     }
 }
