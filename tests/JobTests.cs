@@ -1,5 +1,7 @@
 using System.Data;
 using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
 using Convertor;
 using Moadian_Win;
 using Newtonsoft.Json.Linq;
@@ -9,20 +11,53 @@ using Xunit;
 
 namespace MoadianWin.Tests
 {
+    /// <summary>The tax API stand-in on a free loopback port, with its folder of registered keys.</summary>
+    public sealed class TaxApi : IDisposable
+    {
+        public static readonly string Repo = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
+        public readonly string Keys = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+        public readonly int Port;
+        readonly Process node;
+
+        public TaxApi()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            node = Process.Start(new ProcessStartInfo("node", $"{Repo}/stubs/moadian-api.js {Port} {Keys}") { UseShellExecute = false });
+            for (int i = 0; i < 100; i++)
+            {
+                try
+                {
+                    new TcpClient("127.0.0.1", Port).Close();
+                    return;
+                }
+                catch (SocketException)
+                {
+                    Thread.Sleep(100);
+                }
+            }
+        }
+
+        public void Dispose() => node.Kill();
+    }
+
     /// <summary>
     /// Each test runs in a new program folder: sales.ini beside it and a sales database made from
-    /// stubs/sales.sql and moadian.sql.
+    /// stubs/sales.sql and moadian.sql, whose company points at the tax API stand-in.
     /// </summary>
-    public class JobTests
+    public class JobTests : IClassFixture<TaxApi>
     {
-        static readonly string Repo = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
+        readonly TaxApi api;
 
-        public JobTests()
+        public JobTests(TaxApi api)
         {
+            this.api = api;
             string root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
             File.WriteAllText(Path.Combine(root, "sales.ini"), "localhost\nsales\n");
             Directory.SetCurrentDirectory(Directory.CreateDirectory(Path.Combine(root, "prog")).FullName);
-            Run("sqlite3", $"sales.db \".read {Repo}/stubs/sales.sql\" \".read {Repo}/002_MoadianWin/moadian.sql\"");
+            Run("sqlite3", $"sales.db \".read {TaxApi.Repo}/stubs/sales.sql\" \".read {TaxApi.Repo}/002_MoadianWin/moadian.sql\" \"update company set moadianapi = 'http://127.0.0.1:{api.Port}'\"");
         }
 
         static string Run(string file, string arguments)
@@ -67,7 +102,7 @@ namespace MoadianWin.Tests
         {
             var main = LoadedMainFrm();
             Assert.Equal(("شرکت نمونه", "A1B2C3", "10101234567"), (main.Text, MainFrm.cliectID, MainFrm.CompanyCode));
-            Assert.Equal("http://localhost:8090", MainFrm.API);
+            Assert.Equal($"http://127.0.0.1:{api.Port}", MainFrm.API);
             var invoices = ((DataTable)main.grid.DataSource).Rows;
             Assert.Equal(3, invoices.Count);
             Assert.Equal(new object[] { "1402/03/15", "101" }, new[] { invoices[2]["fdate"], invoices[2][1].ToString() });
@@ -129,6 +164,31 @@ namespace MoadianWin.Tests
             string request = Run("openssl", "req -in ssl/request.csr -verify -noout -subject -nameopt utf8");
             Assert.Contains("verify OK", request);
             Assert.Contains("C=IR, serialNumber=10101234567, O=شرکت نمونه, CN=Sample Co", request);
+        }
+
+        [Fact]
+        public void SendAndInquiry_RegisteredKeyIsConfirmed()
+        {
+            var main = LoadedMainFrm();
+            new GenPublicKey().Generate();
+            File.Copy("ssl/public.txt", Path.Combine(api.Keys, "A1B2C3.pem"), true);
+            Assert.Throws<WebException>(() => main.Inquiry("102"));
+            string uid = main.Send("2", "فروش");
+            Assert.Equal(uid, Model.Getuid("102"));
+            string[] verdict = main.Inquiry("102").Split('\n');
+            Assert.Matches("^[0-9a-f-]{36}$", verdict[0]);
+            Assert.Equal(new[] { "Warning TINB: buyer has no national id " }, verdict.Skip(1));
+        }
+
+        [Fact]
+        public void SendAndInquiry_UnverifiedSignatureGetsError()
+        {
+            var main = LoadedMainFrm();
+            new GenPublicKey().Generate();
+            File.Copy("ssl/public.txt", Path.Combine(api.Keys, "A1B2C3.pem"), true);
+            new GenPublicKey().Generate();
+            main.Send("1", "فروش");
+            Assert.Equal("\nError SIGNATURE: signature does not verify ", main.Inquiry("101"));
         }
     }
 }
