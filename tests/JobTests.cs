@@ -170,8 +170,10 @@ namespace MoadianWin.Tests
         public void SendAndInquiry_RegisteredKeyIsConfirmed()
         {
             var main = LoadedMainFrm();
-            new GenPublicKey().Generate();
-            File.Copy("ssl/public.txt", Path.Combine(api.Keys, "A1B2C3.pem"), true);
+            var openssl = new GenOpensslFrm();
+            openssl.txtNameEn.Text = "Sample Co";
+            openssl.Generate();
+            File.WriteAllText(Path.Combine(api.Keys, "A1B2C3.pem"), Run("openssl", "req -in ssl/request.csr -pubkey -noout"));
             Assert.Throws<WebException>(() => main.Inquiry("102"));
             string uid = main.Send("2", "فروش");
             Assert.Equal(uid, Model.Getuid("102"));
