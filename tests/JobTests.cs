@@ -140,6 +140,7 @@ namespace MoadianWin.Tests
         {
             Assert.Equal("2023-06-05", new Tools().PersianToDate("14020315"));
             Assert.Equal(new DateTime(2024, 3, 19, 23, 59, 58), new Tools().JoinDateTime("14021229", "1402/12/29 23:59:58"));
+            Assert.Equal(DateTime.Today, new Tools().JoinDateTime("", "00:00:00"));
         }
 
         [Fact]

@@ -96,7 +96,7 @@ namespace Moadian_Win
 
                 String cnnStr = @"Data Source=" + mm[0] + ";Initial Catalog=" + mm[1] + ";Integrated Security=True";
 
-                SqlConnection conn = new SqlConnection(cnnStr);
+                using SqlConnection conn = new SqlConnection(cnnStr);
                 conn.Open();
                 SqlCommand sql = new SqlCommand("Update dbo.hfactor set  moadianuid = @uid where factorcode=@id", conn);
                 sql.Parameters.AddWithValue("@uid", uid);
@@ -175,7 +175,7 @@ namespace Moadian_Win
 
                 String cnnStr = @"Data Source=" + mm[0] + ";Initial Catalog=" + mm[1] + ";Integrated Security=True";
 
-                SqlConnection conn = new SqlConnection(cnnStr);
+                using SqlConnection conn = new SqlConnection(cnnStr);
                 conn.Open();
                 SqlCommand sql = new SqlCommand("Update dbo.company set moadianapi = @moadianapi,clientid = @clientid", conn);
                 sql.Parameters.AddWithValue("@moadianapi", moadianapi);

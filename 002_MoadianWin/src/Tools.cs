@@ -13,14 +13,14 @@ namespace Moadian_Win
         public DateTime JoinDateTime(string dateValue, string timeValue)
 
         {
-            if (dateValue == null)
+            if (string.IsNullOrEmpty(dateValue))
             {
                 var now = DateTime.Now;
                 var persianCalendar = new PersianCalendar();
                 dateValue = persianCalendar.GetYear(now).ToString("0000") + persianCalendar.GetMonth(now).ToString("00") + persianCalendar.GetDayOfMonth(now).ToString("00");
             }
 
-            if (timeValue == null)
+            if (string.IsNullOrEmpty(timeValue))
                 timeValue = DateTime.Now.ToString("HH:mm:ss");
 
             dateValue = PersianToDate(dateValue);
