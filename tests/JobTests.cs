@@ -57,7 +57,7 @@ namespace MoadianWin.Tests
             string root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
             File.WriteAllText(Path.Combine(root, "sales.ini"), "localhost\nsales\n");
             Directory.SetCurrentDirectory(Directory.CreateDirectory(Path.Combine(root, "prog")).FullName);
-            Run("sqlite3", $"sales.db \".read {TaxApi.Repo}/stubs/sales.sql\" \".read {TaxApi.Repo}/002_MoadianWin/moadian.sql\" \"update company set moadianapi = 'http://127.0.0.1:{api.Port}'\"");
+            Run("sqlite3", $"sales.db \".read {TaxApi.Repo}/stubs/sales.sql\" \".read {TaxApi.Repo}/MoadianWin/moadian.sql\" \"update company set moadianapi = 'http://127.0.0.1:{api.Port}'\"");
         }
 
         static string Run(string file, string arguments)
