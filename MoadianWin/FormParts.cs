@@ -64,7 +64,7 @@ namespace Moadian_Win
     public partial class MainFrm : Form
     {
         public static string API ;
-        public static string cliectID ;
+        public static string clientID ;
         public static string CompanyFa ;
         public static string CompanyCode ;
         private System.ComponentModel.IContainer components = null;

@@ -22,7 +22,7 @@ namespace Moadian_Win
         {
             DataRow head = Model.GetHead().Rows[0];
             API = head["moadianapi"].ToString();
-            cliectID = head["clientid"].ToString();
+            clientID = head["clientid"].ToString();
             CompanyFa = head["nameco"].ToString();
             CompanyCode = head["codemeli"].ToString();
             Text = CompanyFa;
@@ -40,7 +40,7 @@ namespace Moadian_Win
             ISigner signer = SignerUtilities.GetSigner("SHA256withRSA");
             signer.Init(true, key is AsymmetricCipherKeyPair pair ? pair.Private : (AsymmetricKeyParameter)key);
             signer.BlockUpdate(data, 0, data.Length);
-            string request = JsonConvert.SerializeObject(new { clientId = cliectID, invoice, signature = Convert.ToBase64String(signer.GenerateSignature()) });
+            string request = JsonConvert.SerializeObject(new { clientId = clientID, invoice, signature = Convert.ToBase64String(signer.GenerateSignature()) });
             string uid = JsonConvert.DeserializeAnonymousType(Web().UploadString(API + "/send", request), new { uid = "" }).uid;
             Model.set_Uid(factorcode, uid, factortype);
             grid.DataSource = Model.GetFactors();

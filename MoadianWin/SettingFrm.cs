@@ -8,14 +8,14 @@ namespace Moadian_Win
         {
             InitializeComponent();
             txtApi.Text = MainFrm.API;
-            txtClientId.Text = MainFrm.cliectID;
+            txtClientId.Text = MainFrm.clientID;
         }
 
         internal bool SaveSetting()
         {
             if (!Model.set_Setting(txtApi.Text, txtClientId.Text)) return false;
             MainFrm.API = txtApi.Text;
-            MainFrm.cliectID = txtClientId.Text;
+            MainFrm.clientID = txtClientId.Text;
             return true;
         }
 

@@ -101,7 +101,7 @@ namespace MoadianWin.Tests
         public void MainFrm_ShowsCompanyAndInvoices()
         {
             var main = LoadedMainFrm();
-            Assert.Equal(("شرکت نمونه", "A1B2C3", "10101234567"), (main.Text, MainFrm.cliectID, MainFrm.CompanyCode));
+            Assert.Equal(("شرکت نمونه", "A1B2C3", "10101234567"), (main.Text, MainFrm.clientID, MainFrm.CompanyCode));
             Assert.Equal($"http://127.0.0.1:{api.Port}", MainFrm.API);
             var invoices = ((DataTable)main.grid.DataSource).Rows;
             Assert.Equal(3, invoices.Count);
@@ -116,7 +116,7 @@ namespace MoadianWin.Tests
             settings.txtApi.Text = "http://localhost:8091";
             settings.txtClientId.Text = "NEWID1";
             Assert.True(settings.SaveSetting());
-            Assert.Equal(("http://localhost:8091", "NEWID1"), (MainFrm.API, MainFrm.cliectID));
+            Assert.Equal(("http://localhost:8091", "NEWID1"), (MainFrm.API, MainFrm.clientID));
             Assert.Equal("NEWID1", Model.GetHead().Rows[0]["clientid"]);
             Assert.Equal("NEWID1", new SettingFrm().txtClientId.Text);
         }
