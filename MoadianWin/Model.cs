@@ -13,9 +13,9 @@ namespace Moadian_Win
             {
                 DataTable Data = new DataTable();
 
-                string[] mm = File.ReadAllLines(@"..\sales.ini");
+                string[] ini = File.ReadAllLines(@"..\sales.ini");
 
-                String cnnStr = @"Data Source=" + mm[0] + ";Initial Catalog=" + mm[1] + ";Integrated Security=True";
+                String cnnStr = @"Data Source=" + ini[0] + ";Initial Catalog=" + ini[1] + ";Integrated Security=True";
 
 
                 SqlConnection conn = new SqlConnection(cnnStr);
@@ -24,9 +24,9 @@ namespace Moadian_Win
                 conn.Close();
                 return Data;
             }
-            catch (Exception t)
+            catch (Exception ex)
             {
-                MessageBox.Show(t.ToString());
+                MessageBox.Show(ex.ToString());
                 return null;
             }
         }
@@ -39,9 +39,9 @@ namespace Moadian_Win
             {
                 DataTable Data = new DataTable();
 
-                string[] mm = File.ReadAllLines(@"..\sales.ini");
+                string[] ini = File.ReadAllLines(@"..\sales.ini");
 
-                String cnnStr = @"Data Source=" + mm[0] + ";Initial Catalog=" + mm[1] + ";Integrated Security=True";
+                String cnnStr = @"Data Source=" + ini[0] + ";Initial Catalog=" + ini[1] + ";Integrated Security=True";
 
 
                 SqlConnection conn = new SqlConnection(cnnStr);
@@ -50,9 +50,9 @@ namespace Moadian_Win
                 conn.Close();
                 return Data;
             }
-            catch (Exception t)
+            catch (Exception ex)
             {
-                MessageBox.Show(t.ToString());
+                MessageBox.Show(ex.ToString());
                 return null;
             }
         }
@@ -64,9 +64,9 @@ namespace Moadian_Win
 
                 DataTable Data = new DataTable();
 
-                string[] mm = File.ReadAllLines(@"..\sales.ini");
+                string[] ini = File.ReadAllLines(@"..\sales.ini");
 
-                String cnnStr = @"Data Source=" + mm[0] + ";Initial Catalog=" + mm[1] + ";Integrated Security=True";
+                String cnnStr = @"Data Source=" + ini[0] + ";Initial Catalog=" + ini[1] + ";Integrated Security=True";
 
 
                 SqlConnection conn = new SqlConnection(cnnStr);
@@ -90,11 +90,9 @@ namespace Moadian_Win
 
             try
             {
-                DataTable Data = new DataTable();
+                string[] ini = File.ReadAllLines(@"..\sales.ini");
 
-                string[] mm = File.ReadAllLines(@"..\sales.ini");
-
-                String cnnStr = @"Data Source=" + mm[0] + ";Initial Catalog=" + mm[1] + ";Integrated Security=True";
+                String cnnStr = @"Data Source=" + ini[0] + ";Initial Catalog=" + ini[1] + ";Integrated Security=True";
 
                 using SqlConnection conn = new SqlConnection(cnnStr);
                 conn.Open();
@@ -119,14 +117,12 @@ namespace Moadian_Win
 
             try
             { 
-                DataTable Data = new DataTable();
 
-
-                string[] mm = File.ReadAllLines(@"..\sales.ini");
+                string[] ini = File.ReadAllLines(@"..\sales.ini");
 
                 
 
-                String cnnStr = @"Data Source=" + mm[0] + ";Initial Catalog=" + mm[1] + ";Integrated Security=True";
+                String cnnStr = @"Data Source=" + ini[0] + ";Initial Catalog=" + ini[1] + ";Integrated Security=True";
        
                 using (SqlConnection conn = new SqlConnection(cnnStr))
                 {
@@ -169,11 +165,9 @@ namespace Moadian_Win
 
             try
             {
-                DataTable Data = new DataTable();
+                string[] ini = File.ReadAllLines(@"..\sales.ini");
 
-                string[] mm = File.ReadAllLines(@"..\sales.ini");
-
-                String cnnStr = @"Data Source=" + mm[0] + ";Initial Catalog=" + mm[1] + ";Integrated Security=True";
+                String cnnStr = @"Data Source=" + ini[0] + ";Initial Catalog=" + ini[1] + ";Integrated Security=True";
 
                 using SqlConnection conn = new SqlConnection(cnnStr);
                 conn.Open();
@@ -201,9 +195,9 @@ namespace Moadian_Win
 
                 DataTable Data = new DataTable();
 
-                string[] mm = File.ReadAllLines(@"..\sales.ini");
+                string[] ini = File.ReadAllLines(@"..\sales.ini");
 
-                String cnnStr = @"Data Source=" + mm[0] + ";Initial Catalog=" + mm[1] + ";Integrated Security=True";
+                String cnnStr = @"Data Source=" + ini[0] + ";Initial Catalog=" + ini[1] + ";Integrated Security=True";
 
 
                 SqlConnection conn = new SqlConnection(cnnStr);
@@ -227,9 +221,9 @@ namespace Moadian_Win
 
                 DataTable Data = new DataTable();
 
-                string[] mm = File.ReadAllLines(@"..\sales.ini");
+                string[] ini = File.ReadAllLines(@"..\sales.ini");
 
-                String cnnStr = @"Data Source=" + mm[0] + ";Initial Catalog=" + mm[1] + ";;Integrated Security=True";
+                String cnnStr = @"Data Source=" + ini[0] + ";Initial Catalog=" + ini[1] + ";Integrated Security=True";
 
 
                 SqlConnection conn = new SqlConnection(cnnStr);
