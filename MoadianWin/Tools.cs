@@ -35,9 +35,7 @@ namespace Moadian_Win
             int s = int.Parse(tempTime.Split(':')[2]);
 
 
-            DateTime result = new(dateTime.Year, dateTime.Month, dateTime.Day, h, m, s);
-
-            return result;
+            return new(dateTime.Year, dateTime.Month, dateTime.Day, h, m, s);
         }
 
         /// <summary>
@@ -52,14 +50,13 @@ namespace Moadian_Win
             if (date == null || date == "")
                 return "";
 
-            var per = new PersianCalendar();
+            var persianCalendar = new PersianCalendar();
             string year_date = date.Substring(0, 4);
             string month_date = date.Substring(4, 2);
             string day_date = date.Substring(6);
-            var dd = new DateTime(int.Parse(year_date),
+            return new DateTime(int.Parse(year_date),
                 int.Parse(month_date),
-                int.Parse(day_date), per).ToString("yyyy-MM-dd");
-            return dd;
+                int.Parse(day_date), persianCalendar).ToString("yyyy-MM-dd");
         }
 
     }
