@@ -1,5 +1,4 @@
 using Microsoft.VisualBasic.Logging;
-using System.Diagnostics;
 
 namespace Moadian_Win
 {
